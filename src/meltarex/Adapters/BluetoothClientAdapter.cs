@@ -1,7 +1,5 @@
 using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
-using InTheHand.Net.Discovery;
-using InTheHand.Net.Ports;
 using InTheHand.Net.Sockets;
 using System.Net.Sockets;
 

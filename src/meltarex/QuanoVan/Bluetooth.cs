@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
-using InTheHand.Net.Discovery;
-using InTheHand.Net.Ports;
 using InTheHand.Net.Sockets;
 using System.Net.Sockets;
 
