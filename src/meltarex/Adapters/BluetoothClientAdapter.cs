@@ -13,8 +13,7 @@ namespace SELNONO
 
 		public BluetoothClientAdapter(string macAddress)
 		{
-			InTheHand.Net.BluetoothAddress bluetoothAddress = InTheHand.Net.BluetoothAddress.Parse(macAddress);
-            initialize(bluetoothAddress);
+			initialize(BluetoothAddress.Parse(macAddress));
 		}
 
 		private void initialize(InTheHand.Net.BluetoothAddress address)
