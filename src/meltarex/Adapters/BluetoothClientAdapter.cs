@@ -59,9 +59,7 @@ namespace SELNONO
 
 		public string GetFriendlyName()
 		{
-			BluetoothDeviceInfo devicedetails = new BluetoothDeviceInfo(address);
-			string friendlyName = devicedetails.DeviceName;
-            return friendlyName;
+			return new BluetoothDeviceInfo(address).DeviceName;
 		}
 
 	}
